@@ -1,0 +1,22 @@
+using System.Windows.Forms;
+
+namespace SimplePictureViewerApp
+{
+    internal static class ApplicationConfiguration
+    {
+        public static void Initialize()
+        {
+
+            // 以下、WindowsフォームデザイナーのApplicationConfiguration.Initialize()で出てくるやつ。
+
+            // To customize application configuration such as set high DPI settings or default font,
+            // see https://aka.ms/applicationconfiguration.
+
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            // SystemAware uses the DPI at startup. On monitors with another DPI, Windows stretches
+            // the window as a bitmap.
+            Application.SetHighDpiMode(HighDpiMode.SystemAware);
+        }
+    }
+}
