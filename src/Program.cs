@@ -1,7 +1,19 @@
+using System;
 using System.Windows.Forms;
 
 namespace SimplePictureViewerApp
 {
+    internal static class Program
+    {
+        [STAThread]
+        static void Main()
+        {
+            ApplicationConfiguration.Initialize();
+            // The form takes element 0 to be the program path, so it gets the whole command line.
+            Application.Run(new SimplePictureViewerApp(Environment.GetCommandLineArgs()));
+        }
+    }
+
     internal static class ApplicationConfiguration
     {
         public static void Initialize()
