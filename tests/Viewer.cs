@@ -65,6 +65,18 @@ namespace SimplePictureViewerApp.Tests
 
         public void Key(Keys keys) => Raise(Form, "OnKeyDown", new KeyEventArgs(keys));
 
+        /// <summary>The colour that the picture box's Paint draws at a point of it.</summary>
+        public Color PixelAt(Point point)
+        {
+            using (var bitmap = new Bitmap(Picture.Width, Picture.Height))
+            {
+                Picture.DrawToBitmap(bitmap, new Rectangle(Point.Empty, Picture.Size));
+                return bitmap.GetPixel(point.X, point.Y);
+            }
+        }
+
+        public Color PixelAtCentre => PixelAt(new Point(Picture.Width / 2, Picture.Height / 2));
+
         public string Shown => Path.GetFileName(Form.Text.Substring(Form.Text.IndexOf(" - ") + 3));
 
         public void Dispose()
