@@ -143,10 +143,21 @@ namespace SimplePictureViewerApp.Tests
 
     internal static class Images
     {
+        private static readonly string Root = Path.Combine(Path.GetTempPath(), "SimplePictureViewerApp.Tests");
+
+        // Each run starts by removing the folders of the run before.
+        static Images()
+        {
+            if (Directory.Exists(Root))
+            {
+                Directory.Delete(Root, true);
+            }
+        }
+
         /// <summary>A new folder holding the named images, each filled with one colour.</summary>
         public static string Folder(params string[] names)
         {
-            string folder = Path.Combine(Path.GetTempPath(), "viewer test " + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Root, "viewer test " + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             foreach (string name in names)
             {
