@@ -5,7 +5,7 @@ using Xunit;
 
 namespace SimplePictureViewerApp.Tests
 {
-    /// <summary>Browsing, zoom, pan, display modes and resizing, read off what Paint draws.</summary>
+    /// <summary>Browsing, zoom, display modes, pan, resizing and drop, read off what the user sees.</summary>
     public class ViewTests
     {
         private const Keys CtrlPlus = Keys.Control | Keys.Oemplus;
@@ -40,7 +40,7 @@ namespace SimplePictureViewerApp.Tests
         }
 
         [Fact]
-        public void CtrlPlusAndMinusZoomAndCtrl0ReturnsToFitFromOriginalSize()
+        public void KeysAndContextMenuSwitchZoomOriginalSizeAndFit()
         {
             using (var viewer = ViewerOfHalves(100, 100))
             {
@@ -51,10 +51,14 @@ namespace SimplePictureViewerApp.Tests
                 viewer.Key(CtrlMinus);
                 AssertNear(100 * fit, viewer.Drawn().Width);
 
-                viewer.Picture.ContextMenuStrip.Items[0].PerformClick();
-                viewer.Key(CtrlPlus);
-                AssertNear(125, viewer.Drawn().Width);
+                // Ctrl+0 leaves original size for fit, as the menu's second item does.
+                ToolStripItemCollection menu = viewer.Picture.ContextMenuStrip.Items;
+                menu[0].PerformClick();
+                Assert.Equal(new Size(100, 100), viewer.Drawn().Size);
                 viewer.Key(Keys.Control | Keys.D0);
+                AssertNear(100 * fit, viewer.Drawn().Width);
+                menu[0].PerformClick();
+                menu[1].PerformClick();
                 AssertNear(100 * fit, viewer.Drawn().Width);
             }
         }
@@ -130,18 +134,6 @@ namespace SimplePictureViewerApp.Tests
                 AssertNear(500, viewer.Boundary());
                 viewer.Raise(picture, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, x + 5000, y, 0));
                 Assert.Equal(Cursors.Hand, picture.Cursor);
-            }
-        }
-
-        [Fact]
-        public void ContextMenuSwitchesOriginalSizeAndFit()
-        {
-            using (var viewer = ViewerOfHalves(100, 100))
-            {
-                viewer.Picture.ContextMenuStrip.Items[0].PerformClick();
-                Assert.Equal(new Size(100, 100), viewer.Drawn().Size);
-                viewer.Picture.ContextMenuStrip.Items[1].PerformClick();
-                AssertNear(100 * FitScale(viewer, 100, 100), viewer.Drawn().Height);
             }
         }
 
