@@ -8,8 +8,6 @@ namespace SimplePictureViewerApp.Tests
 {
     public class MenuTests
     {
-        private static ToolStripItem MenuItem(Viewer viewer, int index) => viewer.Picture.ContextMenuStrip.Items[index];
-
         [Fact]
         public void OpenFolderStartsExplorerSelectingTheCurrentImage()
         {
@@ -27,11 +25,12 @@ namespace SimplePictureViewerApp.Tests
                 using (var viewer = new Viewer(folder))
                 {
                     viewer.Key(Keys.Right);
-                    MenuItem(viewer, 3).PerformClick();
+                    viewer.Picture.ContextMenuStrip.Items[3].PerformClick();
                     for (int i = 0; i < 100 && !File.Exists(record); i++)
                     {
                         Thread.Sleep(50);
                     }
+                    // The file is there before printf has written to it.
                     Thread.Sleep(100);
                     Assert.Equal(new[] { "/select," + Path.Combine(folder, "2.png") }, File.ReadAllLines(record));
                 }
