@@ -108,6 +108,8 @@ namespace SimplePictureViewerApp
                 }
                 else if (IsSupportedImageFile(input))
                 {
+                    // A bare file name has no folder part; its full path names the working folder.
+                    input = Path.GetFullPath(input);
                     string folder = Path.GetDirectoryName(input) ?? string.Empty;
                     LoadImagesFromFolder(folder, input);
                     return;

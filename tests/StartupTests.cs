@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -28,6 +29,22 @@ namespace SimplePictureViewerApp.Tests
             {
                 Assert.Equal("2.png", viewer.Shown);
                 Assert.Empty(viewer.Messages);
+            }
+
+            // A bare file name is looked for in the working folder.
+            string workingFolder = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = folder;
+            try
+            {
+                using (var viewer = new Viewer("2.png"))
+                {
+                    Assert.Equal("2.png", viewer.Shown);
+                    Assert.Empty(viewer.Messages);
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = workingFolder;
             }
         }
 
