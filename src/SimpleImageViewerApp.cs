@@ -138,6 +138,8 @@ namespace SimplePictureViewerApp
                         }
                     }
 
+                    imageFiles.Sort(new NaturalStringComparer());
+
                     if (imageFiles.Count > 0)
                     {
                         currentIndex = 0;
