@@ -1,7 +1,5 @@
 using System.Drawing;
-using System.Drawing.Imaging;
 using System.Windows.Forms;
-using ImageMagick;
 
 namespace SimplePictureViewerApp
 {
